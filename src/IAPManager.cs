@@ -37,7 +37,7 @@ public class IAPManager : KJSingleton<IAPManager> {
     }
 
     public void GetProductList(){
-        KJPopUp.DeployWait( timeout:-1.0f, onTimeout: IAPTimeout );
+        KJPopUp.DeployWait( timeout:-1.0f, timeoutDelegate: IAPTimeout );
 
         string base64EncodedPublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
         Prime31.GoogleIAB.init( base64EncodedPublicKey );

@@ -36,7 +36,7 @@ public class StandardPopup : KJPopUpContent {
     /// Which delegates are passed picks the layout: none shows no buttons, only the first shows one
     /// button in the second slot, and both shows both buttons.
     /// </summary>
-    public static StandardPopup Deploy(string header = "", string body = "", string button1Label = "", KJ.VoidDelegate button1Delegate = null, string button2Label = "", KJ.VoidDelegate button2Delegate = null){
+    public static StandardPopup Deploy(string title = "", string message = "", string button1Label = "", KJ.VoidDelegate button1Delegate = null, string button2Label = "", KJ.VoidDelegate button2Delegate = null){
         StandardPopup instance = KJPopUp.GetNew<StandardPopup>("StandardPopup");
 
         // Deployed before it is filled in, so the fields below are set on an instance already
@@ -52,15 +52,15 @@ public class StandardPopup : KJPopUpContent {
 
         // Bodies longer than 60 characters push the separators 12 units apart each way to fit the
         // longer text.
-        if (body.Length > 60)
+        if (message.Length > 60)
         {
             KJMath.AddY(instance.topSep.transform, 12);
             KJMath.AddY(instance.botSep.transform, -12);
 
         }
 
-		instance.headerLabel.text = header;
-		instance.bodyLabel.text = body;
+		instance.headerLabel.text = title;
+		instance.bodyLabel.text = message;
 		if(button1Delegate == null && button2Delegate == null){
 			instance.button1.gameObject.SetActive(false);
 			instance.button2.gameObject.SetActive(false);
