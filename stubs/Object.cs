@@ -124,6 +124,8 @@ namespace UnityEngine
 			return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		}
 
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+
 		/// <summary>The components of this object and its active children, as the engine gives them.</summary>
 		public T[] GetComponentsInChildren<T>()
 		{
