@@ -89,7 +89,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void TimedActionsRunOnceEveryFrameUntilRemovedRestartAndPause()
+	public void TimedActionsRunOnceEveryFrameUntilRemovedRestartPauseAndFlash()
 	{
 		Fresh.Run(prefs =>
 		{
@@ -121,6 +121,12 @@ public class RuleTests
 			KJTime.Run(0.5f);
 			KJTime.Run(0.5f);
 			Assert.Equal(2, game);
+
+			int on = 0, off = 0, done = 0;
+			KJTime.Flash(() => on++, () => off++, 0.05f, 5, () => done++);
+			for (int i = 0; i < 12; i++)
+				KJTime.Run(0.05f);
+			Assert.Equal(new[] { 5, 5, 1 }, new[] { on, off, done });
 
 			KJButtonAnimatorCore owner = new GameObject("Owner").AddComponent<KJButtonAnimatorCore>();
 			owner.transform.localScale = Vector3.zero;
