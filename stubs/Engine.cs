@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the host calls Engine.Step once a frame, which
-// sends Start and Update to the scripts and advances Time by 1/60 s. The engine's own class has
+// sends Start and Update to the scripts; each frame is Time.deltaTime, 1/60 s. The engine's own class has
 // no such name; it is the host's handle on the stand-in.
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs one frame: answers of outside services, Start, then Update.</summary>
+		/// <summary>Runs one frame of 1/60 s: answers of outside services, Start, then Update.</summary>
 		public static void Step()
 		{
 			List<Action> due = answers;
@@ -48,7 +48,6 @@ namespace UnityEngine
 				if (b.started && !b.destroyed && b.gameObject.activeInHierarchy)
 					Send(b, "Update");
 			}
-			Time.time += Time.deltaTime;
 		}
 
 		/// <summary>Lets an outside service answer on the next frame, as a real one would.</summary>

@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get { return 1f / 60f; } }
-		public static float time { get; internal set; }
 	}
 
 	public static class Input
