@@ -18,7 +18,6 @@ namespace Prime31
 	{
 		public string productId;
 		public string price;
-		public override string ToString() { return productId + " " + price; }
 	}
 
 	public static class GoogleIAB

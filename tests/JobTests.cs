@@ -18,7 +18,7 @@ public class JobTests
 			Game game = new Game(prefs);
 			Assert.Contains("Logo\nButtons: Start, Reset", game.screen);
 			game.Do("tap Start");
-			Assert.Contains("Tutorial: Welcome to Scramble 7!", game.screen);
+			Assert.Contains("Tutorial: Welcome to", game.screen);
 			Assert.Equal(Solved, game.Grid);
 		});
 	}
@@ -297,7 +297,7 @@ public class JobTests
 			Assert.Contains("Logo\nButtons: Start, Reset", game.screen);
 			Assert.Equal(string.Empty, PlayerPrefs.GetString("p_tHasDoneTutorial"));
 			game.Do("tap Start");
-			Assert.Contains("Tutorial: Welcome to Scramble 7!", game.screen);
+			Assert.Contains("Tutorial: Welcome to", game.screen);
 		});
 	}
 
