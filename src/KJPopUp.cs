@@ -335,8 +335,9 @@ public class KJPopUp : MonoBehaviour
 		// Unload the previous content
 		if (currentContent != null)
 		{
-			// If this content is an anchor, deactivate the gameobject and leave it in the heirarchy
-			if (currentContent.isAnchor && contentStack.Count > 0)
+			// If this content is an anchor, deactivate the gameobject and leave it in the heirarchy,
+			// unless everything is being unloaded
+			if (currentContent.isAnchor && contentStack.Count > 0 && !unloadAllContent)
 			{
 				currentContent.gameObject.SetActive(false);
 			}
@@ -388,6 +389,8 @@ public class KJPopUp : MonoBehaviour
 			// Removed before redeploying so the same content is not also re-pushed if it is an
 			// anchor and gets replaced again.
 			contentStack.RemoveAt(lastIndex);
+			// The content being left is not pushed back, and is destroyed once unloaded.
+			currentContent.isAnchor = false;
 
 			Deploy(last);
 		}

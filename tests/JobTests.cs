@@ -414,6 +414,27 @@ public class JobTests
 			Assert.Contains("Header\n  Body\n  [One]\n  [Two]", game.screen);
 			game.Do("tap One");
 			Assert.Contains("Buttons: Menu, Rank, Reset", game.screen);
+
+			for (int close = 0; close < 2; close++)
+			{
+				StandardPopup first = StandardPopup.Deploy("First");
+				first.isAnchor = true;
+				game.Do("wait 1");
+				StandardPopup second = StandardPopup.Deploy("Second");
+				second.isAnchor = true;
+				game.Do("wait 1");
+				if (close == 0)
+				{
+					KJPopUp.Back();
+					game.Do("wait 1");
+					Assert.Contains("  First\n", game.screen);
+					KJPopUp.Back();
+				}
+				else KJPopUp.Close();
+				game.Do("wait 1");
+				Assert.Contains("Buttons: Menu, Rank, Reset", game.screen);
+				Assert.True(first == null && second == null);
+			}
 		});
 	}
 
