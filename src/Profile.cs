@@ -84,7 +84,7 @@ public class Profile : KJSingleton<Profile> {
 
 	#region Reset
 	/// <summary>
-	/// Per-league fields in memory are not reset here. Only their saved keys are deleted.
+	/// The saved keys are deleted and then loaded back, so the leagues in memory start over too.
 	/// </summary>
 	public void Reset() {
 		leagueId = 0;
@@ -97,6 +97,7 @@ public class Profile : KJSingleton<Profile> {
 		tRankSwitch = false;
 		TutorialManager.Singleton.progress = 0;
 		DataController.ClearSavedData();
+		DataController.Load();
 	}
 	#endregion
 

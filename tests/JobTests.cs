@@ -28,6 +28,7 @@ public class JobTests
 	{
 		Fresh.Run(prefs =>
 		{
+			PlayerPrefs.SetFloat("M2_xp", 150);
 			Game game = new Game(prefs, tutorialDone: true);
 			game.Do("tap Reset");
 			Assert.Contains("Do you want to reset all saved data?\n  [RESET]\n  [CANCEL]", game.screen);
@@ -37,6 +38,7 @@ public class JobTests
 			Assert.Contains("Data has been reset.", game.screen);
 			Assert.Equal(string.Empty, PlayerPrefs.GetString("p_tHasDoneTutorial"));
 			Assert.False(Profile.Singleton.tHasDoneTutorial);
+			Assert.Equal(0f, Profile.Singleton.leagueList[0].xp);
 		});
 	}
 
