@@ -185,7 +185,7 @@ public class Board : MonoBehaviour {
             }
 
 
-            if(KJSingleton<TutorialManager>.Singleton.IsAutoSolve) {
+            if(!fadeOut && KJSingleton<TutorialManager>.Singleton.IsAutoSolve) {
                 AutoSolve();
             }
         }

@@ -73,6 +73,6 @@ public class HintPanel : MonoBehaviour {
 
 	private void OnHideComplete () {
 		isHidden = true;
-		gameObject.SetActive(true);
+		gameObject.SetActive(false);
 	}
 }

@@ -32,6 +32,7 @@ public class KJScrollBar : MonoBehaviour
 		}
 		else
 		{
+			gameObject.SetActive(true);
 			// Calculative length of the bar and thumb.
 			realBarLength = GetComponent<RectTransform>().rect.height;
 			// Thumb matches the visible fraction: 300 visible of 1200 content on a 400 bar gives a

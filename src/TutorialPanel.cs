@@ -42,6 +42,6 @@ public class TutorialPanel : MonoBehaviour {
 
 	private void OnHideComplete () {
 		isHidden = true;
-		gameObject.SetActive(true);
+		gameObject.SetActive(false);
 	}
 }

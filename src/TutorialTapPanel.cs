@@ -50,6 +50,6 @@ public class TutorialTapPanel : MonoBehaviour {
 
 	private void OnHideComplete () {
 		isHidden = true;
-		gameObject.SetActive(true);
+		gameObject.SetActive(false);
 	}
 }
