@@ -62,14 +62,14 @@ public class Board : MonoBehaviour {
 		numOfTiles = boardIndexSize * boardIndexSize;
 		tileArray = new Tile[numOfTiles];
 		
-		float halfBoard = (boardIndexSize - 1) * 132 * 0.5f;
-		boardPixelSize = boardIndexSize * 120 + (boardIndexSize - 1) * 12;
+		float halfBoard = (boardIndexSize - 1) * Tile.SkipSize * 0.5f;
+		boardPixelSize = boardIndexSize * Tile.Size + (boardIndexSize - 1) * Tile.Gap;
 	
 		basePosition = new Vector2(-halfBoard, halfBoard);
 		// Drag offsets come in screen pixels, so canvas-unit distances are scaled by the canvas
 		// factor to match them.
-		boardShifter = boardIndexSize * 132 * CScale;
-        looperShifter = 132 * CScale;
+		boardShifter = boardIndexSize * Tile.SkipSize * CScale;
+        looperShifter = Tile.SkipSize * CScale;
 
         maskImage.rectTransform.sizeDelta = new Vector2(boardPixelSize, boardPixelSize);
 
@@ -490,7 +490,7 @@ public class Board : MonoBehaviour {
         autoShiftAxis = shiftData.axis;
         autoShiftValue = 0;
         autoShiftVector = Vector2.zero;
-        autoShiftTarget = -(shiftData.amount * 132) * CScale;
+        autoShiftTarget = -(shiftData.amount * Tile.SkipSize) * CScale;
 
         PressTile(tile.xIndex, tile.yIndex, true);
         KJTween.ValueTo(RunAutoSolveTween, 0.5f, EndDrag);
@@ -592,7 +592,7 @@ public class Board : MonoBehaviour {
 			ofs *= CScaleReciprocal;
 
             // An offset of 200 canvas units rounds to 2 tiles, and -70 rounds to -1.
-            skipFinal = Mathf.RoundToInt(ofs / 132);
+            skipFinal = Mathf.RoundToInt(ofs / Tile.SkipSize);
 
             // A shift by a multiple of 4, including 0, leaves the line unchanged, so the move is
             // refunded. Every move is refunded in guide puzzles.
@@ -664,7 +664,7 @@ public class Board : MonoBehaviour {
             }
             else{
                 // After release, the line eases toward the nearest whole-tile offset.
-                float skipSize = skipFinal * 132 * CScale;
+                float skipSize = skipFinal * Tile.SkipSize * CScale;
                 if(dragAxis == Tile.Axis.x) {
                     targetOffset.x = skipSize;
                 }
@@ -822,8 +822,8 @@ public class Board : MonoBehaviour {
 	public Vector2 GetPositionAt(int x, int y) {
 		Vector2 result = basePosition;
 		
-		result.x += x * 132;
-		result.y -= y * 132;
+		result.x += x * Tile.SkipSize;
+		result.y -= y * Tile.SkipSize;
 		
 		return result;
 	}

@@ -126,7 +126,7 @@ public class League {
 	#region MaxHints
 	public int MaxHints {
 		get {
-			return Mathf.Min(3, mValue);
+			return Mathf.Min(kMaxHints, mValue);
 		}
 	}
 	#endregion
