@@ -93,11 +93,9 @@ public class AchievementManager : MonoBehaviour{
 
 		Achievement ach = achList[id];
 
-		float progress = 0;
-
 		// Scales to a percentage capped at 100, e.g. amount 30 against Attempt100 gives 30, and
 		// amount 60 against Solve50 gives 100.
-		progress = 100.0f * Mathf.Min(1, amount / ach.capCount);
+		float progress = 100.0f * Mathf.Min(1, amount / ach.capCount);
 
 		KJ.Debug.Log("Report Ach: " + id + " // " + progress, KJ.DColor.white);
 	}

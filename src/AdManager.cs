@@ -89,7 +89,7 @@ public class AdManager : KJSingleton<AdManager> {
 		Debug.Log("Running precheck for Unity Ads initialization...");
 
 		// use the check logic to initialize Advertisement
-		var gameID = (string)null;
+		string gameID = null;
 		#if UNITY_IOS
 		gameID = this.iosGameID;
 		#elif UNITY_ANDROID

@@ -126,7 +126,7 @@ public class Board : MonoBehaviour {
     /// The caller must pass an index in 0..numOfTiles-1, or -1 for the looper.
     /// </summary>
     Tile CreateTile(int index){
-        GameObject obj = Instantiate(tilePrefab) as GameObject;
+        GameObject obj = Instantiate(tilePrefab);
         Tile tile = obj.GetComponent<Tile>();
         tile.Deploy(index, this);
         tile.SetPosition(XAt(index), YAt(index));
@@ -741,7 +741,7 @@ public class Board : MonoBehaviour {
 	/// Sorting puts tiles in comparer order, so index 0 is the same position on every call.
 	/// </summary>
 	public List<Tile> LineAtAxis(int inverseAxisIndex, Tile.Axis axis) {
-		List<Tile> lineTiles = new List<Tile>();
+		List<Tile> lineTiles;
 		if(axis == Tile.Axis.x) {
 			lineTiles = XLineAt(inverseAxisIndex);
         }

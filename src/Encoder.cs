@@ -93,9 +93,7 @@ public class Encoder : KJSingleton<Encoder>  {
 		while(str.Length > 9) {
 			str = str.Substring(1);
 		}
-		int seed = int.Parse(str);
-
-		return seed;
+		return int.Parse(str);
 	}
 	#endregion
 

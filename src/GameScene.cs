@@ -133,7 +133,7 @@ public class GameScene : MonoBehaviour {
 	/// </summary>
 	public void SwitchModeTo(Profile.Mode mode){
 		switch (mode) {
-		case global::Profile.Mode.Normal:
+		case Profile.Mode.Normal:
 			foreach (GameObject g in shareHideObjects) {
 				g.SetActive (true);
 			}
@@ -152,7 +152,7 @@ public class GameScene : MonoBehaviour {
 	/// The tier choice is stored only in normal mode; otherwise only a new puzzle is loaded.
 	/// </summary>
 	public void ChangeTier(int tierIndex = 0){
-		if(KJSingleton<Profile>.Singleton.mode == global::Profile.Mode.Normal){
+		if(KJSingleton<Profile>.Singleton.mode == Profile.Mode.Normal){
 			KJSingleton<Profile>.Singleton.leagueId = tierIndex;
 			DataController.Save();
 		}
@@ -161,7 +161,7 @@ public class GameScene : MonoBehaviour {
 
 
 	public void UpdateTierInfo(){
-		if(KJSingleton<Profile>.Singleton.mode == global::Profile.Mode.Normal){
+		if(KJSingleton<Profile>.Singleton.mode == Profile.Mode.Normal){
 			// A shared puzzle shows "S" in place of the move count.
 			rankLabel.text = KJSingleton<Profile>.Singleton.League.mValue.ToString();
 		} else {
@@ -204,7 +204,7 @@ public class GameScene : MonoBehaviour {
         {
             // Only normal-mode wins give XP and mark the key for renewal; a shared win just
             // returns to normal mode.
-            if (KJSingleton<Profile>.Singleton.mode == global::Profile.Mode.Normal)
+            if (KJSingleton<Profile>.Singleton.mode == Profile.Mode.Normal)
             {
                 KJSingleton<Profile>.Singleton.League.needsNewKey = true;
                 gain = KJSingleton<Profile>.Singleton.League.OnSolve(KJSingleton<Profile>.Singleton.League.attempts);
@@ -212,7 +212,7 @@ public class GameScene : MonoBehaviour {
             }
             else
             {
-                KJSingleton<Profile>.Singleton.mode = global::Profile.Mode.Normal;
+                KJSingleton<Profile>.Singleton.mode = Profile.Mode.Normal;
             }
 			VictoryPopup.Deploy(KJSingleton<Profile>.Singleton.League.attempts, gain);
 			KJTime.Add(NewPuzzle, 0.1f);
@@ -260,9 +260,9 @@ public class GameScene : MonoBehaviour {
 		// Marking the key for renewal makes NewPuzzle generate a fresh puzzle and clear hints and
 		// attempts.
 		KJSingleton<Profile>.Singleton.League.needsNewKey = true;
-		if (KJSingleton<Profile>.Singleton.mode == global::Profile.Mode.Share)
+		if (KJSingleton<Profile>.Singleton.mode == Profile.Mode.Share)
         {
-			KJSingleton<Profile>.Singleton.mode = global::Profile.Mode.Normal;
+			KJSingleton<Profile>.Singleton.mode = Profile.Mode.Normal;
         }
 		NewPuzzle();
 	}
@@ -295,7 +295,7 @@ public class GameScene : MonoBehaviour {
 	private void SetBar(){
 		movesLeftLabel.SetMovesLeft(board.moves);
 		// Fill is moves left over the tier's move count, for example 3 of 12 gives 0.25.
-		movesBar.SetValue((float)board.moves / (float)KJSingleton<Profile>.Singleton.League.mValue);
+		movesBar.SetValue((float)board.moves / KJSingleton<Profile>.Singleton.League.mValue);
 	}
 
     public void NewHint(){

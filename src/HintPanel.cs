@@ -44,8 +44,7 @@ public class HintPanel : MonoBehaviour {
 	public void Cycle () {
 		// hintId is 1-based; it wraps to 1 after the league's hintCount, so the board's HintArray
 		// must hold at least that many entries.
-		var text = GameScene.Singleton.board.HintArray[hintId - 1];
-		hintLabel.text = text;
+		hintLabel.text = GameScene.Singleton.board.HintArray[hintId - 1];
 
 		Debug.Log("CYCLE: " + hintId);
 

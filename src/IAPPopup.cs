@@ -120,8 +120,6 @@ public class IAPPopup : KJPopUpContent
 
         // The index is bound with the delegate, so a press calls BuyToken with this button's
         // product index.
-        KJ.IntDelegate method = new KJ.IntDelegate(BuyToken);
-
-        mb.ButtonCore.SetActionDelegate(method, index);
+        mb.ButtonCore.SetActionDelegate(BuyToken, index);
     }
 }

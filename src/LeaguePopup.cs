@@ -134,7 +134,7 @@ public class LeaguePopup : KJPopUpContent
 
         // Only the first button is set, so the prefab needs at least one button proxy or this
         // throws.
-        SetButton(0, "Switch Tier", new KJ.VoidDelegate(OnRankSelect));
+        SetButton(0, "Switch Tier", OnRankSelect);
     }
 
     void AnimateBar()

@@ -198,8 +198,7 @@ public class Tile : KJObject
 	/// </summary>
 	public bool IsFinalPosition()
 	{
-		int tempTag = 1 + this.xIndex + this.yIndex * this.board.boardIndexSize;
-		return (tempTag == this.tag);
+		return 1 + this.xIndex + this.yIndex * this.board.boardIndexSize == this.tag;
 	}
 
 	public void FadeOut()
@@ -299,7 +298,7 @@ public class Tile : KJObject
 		{
 			// For a vertical drag the anchor index is the 1-based row: with size 4, tag 5 gives
 			// (5-1)/4+1 = 2.
-			this.loopAnchorIndex = (int)((anchorTag - 1) / this.board.boardIndexSize) + 1;
+			this.loopAnchorIndex = (anchorTag - 1) / this.board.boardIndexSize + 1;
 		}
 		if (this.loopAnchorIndex == 0)
 		{
