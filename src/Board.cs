@@ -373,7 +373,7 @@ public class Board : MonoBehaviour {
 
 
         // There are only three ordinals, so id must be 0, 1 or 2.
-        string[] _Ordinals = new string[] { "first", "second", "third" };
+        string[] ordinals = new string[] { "first", "second", "third" };
         
         // Rewinding the dice makes each hint the same every time it is requested for the same
         // board.
@@ -403,16 +403,16 @@ public class Board : MonoBehaviour {
 
         string hintMessage = string.Empty;
 
-        string _axis = (shiftData.axis == Tile.Axis.x) ? "row" : "column";
-        string _ordinal = _Ordinals[id];
+        string axisName = (shiftData.axis == Tile.Axis.x) ? "row" : "column";
+        string ordinal = ordinals[id];
 
         switch(hintType) {
             case 0:
-				hintMessage += "The " + _ordinal + " move is a " + _axis + " move.";
+				hintMessage += "The " + ordinal + " move is a " + axisName + " move.";
                 break;
             case 1:
                 // Names one of the four tags the line held before that shift.
-                hintMessage += "The " + _ordinal + " move involves the " + KJDice.SeededRandomMemberOf(tileTags, false) + ".";
+                hintMessage += "The " + ordinal + " move involves the " + KJDice.SeededRandomMemberOf(tileTags, false) + ".";
                 break;
 
             default:

@@ -149,17 +149,17 @@ public class LeaguePopup : KJPopUpContent
 
     }
 
-    //Use this to set the first button action.
+    //Use this to set the action of the button at index.
     public void SetButton(int index, string title, KJ.VoidDelegate onPress)
     {
-        KJMenuButton button1 = buttonList[index];
+        KJMenuButton button = buttonList[index];
 
-        button1.label = title;
-        button1.sideLabel = false;
-        button1.hasPrice = false;
-        button1.sizeX = 400;
-        button1.sizeY = 100;
-        button1.Calibrate();
-        button1.ButtonCore.SetActionDelegate(onPress);
+        button.label = title;
+        button.sideLabel = false;
+        button.hasPrice = false;
+        button.sizeX = 400;
+        button.sizeY = 100;
+        button.Calibrate();
+        button.ButtonCore.SetActionDelegate(onPress);
     }
 }

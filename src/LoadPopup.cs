@@ -53,11 +53,11 @@ public class LoadPopup : KJPopUpContent
     {
         KJCanary.PlaySoundEffect("UIClick");
 
-        int num = KJSingleton<Encoder>.Singleton.SeedFromKey(inputField.text);
+        int seed = KJSingleton<Encoder>.Singleton.SeedFromKey(inputField.text);
 
         // A seed of 0 means the key was rejected. The popup stays open so the player can fix the
         // text.
-        if(num == 0)
+        if(seed == 0)
         {
             bodyField2.text = "INVALID KEY";
         }

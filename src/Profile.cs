@@ -159,10 +159,9 @@ public class Profile : KJSingleton<Profile> {
 		}
 	}
 
-	private void AddLeague(string name, int mValue, float xp, string iconName, Color colorStart, Color colorEnd) {
+	private void AddLeague(string name, int mValue, float xpFactor, string iconName, Color colorStart, Color colorEnd) {
 		
-		// The xp argument becomes the league's xpFactor.
-		League league = new League(name, mValue, xp, iconName);
+		League league = new League(name, mValue, xpFactor, iconName);
 		league.pColorStart = colorStart;
 		league.pColorEnd = colorEnd;
 

@@ -86,10 +86,10 @@ public class TutorialHandGuide : MonoBehaviour {
 		if (runningStep == 1) {
 			arrowObject.transform.localPosition = handObject.transform.localPosition;
 
-			var progress = Vector3.Distance(handObject.transform.position, startPosition);
+			var distance = Vector3.Distance(handObject.transform.position, startPosition);
 			// Fraction of the path covered; e.g. halfway with a 400 arrow gives length 200 and
 			// alpha min(1, 0.65) = 0.65.
-			var ratio = progress / maxDistance;
+			var ratio = distance / maxDistance;
 			var length = maxArrowLength * ratio;
 			arrowAlpha = Mathf.Min(1f, ratio * 1.3f);
 			arrowImage.color = new Color(1f, 1f, 1f, arrowAlpha);
